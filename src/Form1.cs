@@ -32,8 +32,9 @@ namespace Macro
         /// </summary>
         private string lastopen_name = "";
         /// <summary>
-        /// Folder of the open script, always ending in a backslash so it can be joined straight to
-        /// lastopen_name. Empty means the script has never been written to disk.
+        /// Folder of the open script, always ending in the directory separator (a backslash on
+        /// Windows) so it can be joined straight to lastopen_name. Empty means the script has
+        /// never been written to disk.
         /// </summary>
         private string lastopen_path = "";
         private GlobalKeyboardHook gHook;
@@ -333,9 +334,9 @@ namespace Macro
                     rTB_command.AppendText(readLine + "\n");
                 }
 
-                // Splits the chosen path at the last backslash. For example, "C:\m\a.ahk" gives
-                // the path "C:\m\", with the name coming from SafeFileName.
-                string lastopen_path_1 = filePath.Substring(0, filePath.LastIndexOf(@"\") + 1);
+                // Splits the chosen path at the last directory separator. For example, on Windows
+                // "C:\m\a.ahk" gives the path "C:\m\", with the name coming from SafeFileName.
+                string lastopen_path_1 = filePath.Substring(0, filePath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                 string lastopen_name_1 = Openfile.SafeFileName;
                 LB_filename.Text = "檔案名稱：" + lastopen_name_1;
 
@@ -378,10 +379,10 @@ namespace Macro
                 if (openFileDlg.ShowDialog() == DialogResult.OK && openFileDlg.FileName != "")
                 {
                     string filePath = openFileDlg.FileName;
-                    // Name is the text after the last backslash, and the path is the text up to
-                    // and including it.
-                    this.lastopen_name = filePath.Substring(filePath.LastIndexOf(@"\") + 1, filePath.Length - filePath.LastIndexOf(@"\") - 1);
-                    this.lastopen_path = filePath.Substring(0, filePath.LastIndexOf(@"\") + 1);
+                    // Name is the text after the last directory separator, and the path is the text
+                    // up to and including it.
+                    this.lastopen_name = filePath.Substring(filePath.LastIndexOf(Path.DirectorySeparatorChar) + 1, filePath.Length - filePath.LastIndexOf(Path.DirectorySeparatorChar) - 1);
+                    this.lastopen_path = filePath.Substring(0, filePath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                     // The empty file is created first, then WriteAllLines fills it.
                     File.Create(lastopen_path + lastopen_name).Close();
                     WriteToMacroTXT();
@@ -403,8 +404,8 @@ namespace Macro
                 if (openFileDlg.ShowDialog() == DialogResult.OK && openFileDlg.FileName != "")
                 {
                     string filePath = openFileDlg.FileName;
-                    this.lastopen_name = filePath.Substring(filePath.LastIndexOf(@"\") + 1, filePath.Length - filePath.LastIndexOf(@"\") - 1);
-                    this.lastopen_path = filePath.Substring(0, filePath.LastIndexOf(@"\") + 1);
+                    this.lastopen_name = filePath.Substring(filePath.LastIndexOf(Path.DirectorySeparatorChar) + 1, filePath.Length - filePath.LastIndexOf(Path.DirectorySeparatorChar) - 1);
+                    this.lastopen_path = filePath.Substring(0, filePath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                     File.Create(lastopen_path + lastopen_name).Close();
                     WriteToMacroTXT();
                 }
@@ -1164,8 +1165,8 @@ namespace Macro
                         if (openFileDlg.ShowDialog() == DialogResult.OK && openFileDlg.FileName != "")
                         {
                             string filePath = openFileDlg.FileName;
-                            this.lastopen_name = filePath.Substring(filePath.LastIndexOf(@"\") + 1, filePath.Length - filePath.LastIndexOf(@"\") - 1);
-                            this.lastopen_path = filePath.Substring(0, filePath.LastIndexOf(@"\") + 1);
+                            this.lastopen_name = filePath.Substring(filePath.LastIndexOf(Path.DirectorySeparatorChar) + 1, filePath.Length - filePath.LastIndexOf(Path.DirectorySeparatorChar) - 1);
+                            this.lastopen_path = filePath.Substring(0, filePath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                             File.Create(lastopen_path + lastopen_name).Close();
                             WriteToMacroTXT();
                             WriteToTXT();
