@@ -911,21 +911,21 @@ namespace Macro
             }
 
             // Covers Space through Down, Insert and Delete, A to Z (65 to 90), and F1 to F12.
-            if ((e.KeyValue >= (int)Keys.Space && e.KeyValue <= (int)Keys.Down) || ((e.KeyValue >= (int)Keys.Insert && e.KeyValue <= (int)Keys.Delete) || ((e.KeyValue >= 65 && e.KeyValue <= 90) || (e.KeyValue >= (int)Keys.F1 && e.KeyValue <= (int)Keys.F12))))
+            if (((int)e.KeyCode >= (int)Keys.Space && (int)e.KeyCode <= (int)Keys.Down) || (((int)e.KeyCode >= (int)Keys.Insert && (int)e.KeyCode <= (int)Keys.Delete) || (((int)e.KeyCode >= 65 && (int)e.KeyCode <= 90) || ((int)e.KeyCode >= (int)Keys.F1 && (int)e.KeyCode <= (int)Keys.F12))))
             {
                 // 33 and 34 are PageUp and PageDown, written as PgUp and PgDn.
-                if (e.KeyValue == 33)
+                if ((int)e.KeyCode == 33)
                 {
                     keyValue.Append(e.KeyCode);
                     hotkeyCode.Append("PgUp");
 
                 }
-                else if (e.KeyValue == 34)
+                else if ((int)e.KeyCode == 34)
                 {
                     keyValue.Append("PageDown");
                     hotkeyCode.Append("PgDn");
                 }
-                else if (e.KeyValue == (int)Keys.Delete)
+                else if ((int)e.KeyCode == (int)Keys.Delete)
                 {
                     keyValue.Append(" Delete");
                     hotkeyCode.Append(" Delete");
@@ -936,19 +936,19 @@ namespace Macro
                     hotkeyCode.Append(e.KeyCode);
                 }
             }
-            else if (e.KeyValue >= (int)Keys.NumPad0 && e.KeyValue <= (int)Keys.NumPad9 || e.KeyValue == (int)Keys.Escape)
+            else if ((int)e.KeyCode >= (int)Keys.NumPad0 && (int)e.KeyCode <= (int)Keys.NumPad9 || (int)e.KeyCode == (int)Keys.Escape)
             {
                 keyValue.Append(e.KeyCode);
                 hotkeyCode.Append(e.KeyCode);
 
             }
-            else if (e.KeyValue >= (int)Keys.D0 && e.KeyValue <= (int)Keys.D9)
+            else if ((int)e.KeyCode >= (int)Keys.D0 && (int)e.KeyCode <= (int)Keys.D9)
             {
                 // Drops the leading "D" of names like "D5", leaving "5".
                 keyValue.Append(e.KeyCode.ToString().Substring(1));
                 hotkeyCode.Append(e.KeyCode.ToString().Substring(1));
             }
-            else if (e.KeyValue == (int)Keys.Enter)
+            else if ((int)e.KeyCode == (int)Keys.Enter)
             {
                 keyValue.Append("Enter");
                 hotkeyCode.Append("Enter");
@@ -982,19 +982,19 @@ namespace Macro
                     hotkeyName.Append(" {Shift}");
                 }
             }
-            if ((e.KeyValue >= (int)Keys.Space && e.KeyValue <= (int)Keys.Down) || ((e.KeyValue >= (int)Keys.Insert && e.KeyValue <= (int)Keys.Delete) || ((e.KeyValue >= 65 && e.KeyValue <= 90) || (e.KeyValue >= (int)Keys.F1 && e.KeyValue <= (int)Keys.F12))))
+            if (((int)e.KeyCode >= (int)Keys.Space && (int)e.KeyCode <= (int)Keys.Down) || (((int)e.KeyCode >= (int)Keys.Insert && (int)e.KeyCode <= (int)Keys.Delete) || (((int)e.KeyCode >= 65 && (int)e.KeyCode <= 90) || ((int)e.KeyCode >= (int)Keys.F1 && (int)e.KeyCode <= (int)Keys.F12))))
             {
-                if (e.KeyValue == 33)
+                if ((int)e.KeyCode == 33)
                 {
                     hotkeyName.Append(" {PgUp}");
                 }
-                else if (e.KeyValue == 34)
+                else if ((int)e.KeyCode == 34)
                 {
                     hotkeyName.Append(" {PgDn}");
                 }
-                else if (e.KeyValue >= (int)Keys.Space && e.KeyValue <= (int)Keys.Down
-                    || e.KeyValue >= (int)Keys.Insert && e.KeyValue <= (int)Keys.Delete
-                    || e.KeyValue >= (int)Keys.F1 && e.KeyValue <= (int)Keys.F12)
+                else if ((int)e.KeyCode >= (int)Keys.Space && (int)e.KeyCode <= (int)Keys.Down
+                    || (int)e.KeyCode >= (int)Keys.Insert && (int)e.KeyCode <= (int)Keys.Delete
+                    || (int)e.KeyCode >= (int)Keys.F1 && (int)e.KeyCode <= (int)Keys.F12)
                 {
 
                     hotkeyName.Append(" {" + e.KeyCode + "}");
@@ -1004,15 +1004,15 @@ namespace Macro
                     hotkeyName.Append(" " + e.KeyCode);
                 }
             }
-            else if (e.KeyValue >= (int)Keys.D0 && e.KeyValue <= (int)Keys.D9)
+            else if ((int)e.KeyCode >= (int)Keys.D0 && (int)e.KeyCode <= (int)Keys.D9)
             {
                 hotkeyName.Append(" " + e.KeyCode.ToString().Substring(1));
             }
-            else if (e.KeyValue >= (int)Keys.NumPad0 && e.KeyValue <= (int)Keys.NumPad9 || e.KeyValue == (int)Keys.Escape)
+            else if ((int)e.KeyCode >= (int)Keys.NumPad0 && (int)e.KeyCode <= (int)Keys.NumPad9 || (int)e.KeyCode == (int)Keys.Escape)
             {
                 hotkeyName.Append(" {" + e.KeyCode + "}");
             }
-            else if (e.KeyValue == (int)Keys.Enter)
+            else if ((int)e.KeyCode == (int)Keys.Enter)
             {
                 hotkeyName.Append(" {Enter}");
             }
@@ -1051,27 +1051,27 @@ namespace Macro
                 }
             }
 
-            if ((e.KeyValue >= (int)Keys.Space && e.KeyValue <= (int)Keys.Down) || ((e.KeyValue >= (int)Keys.Insert && e.KeyValue <= (int)Keys.Delete) || ((e.KeyValue >= 65 && e.KeyValue <= 90) || (e.KeyValue >= (int)Keys.F1 && e.KeyValue <= (int)Keys.F12))))
+            if (((int)e.KeyCode >= (int)Keys.Space && (int)e.KeyCode <= (int)Keys.Down) || (((int)e.KeyCode >= (int)Keys.Insert && (int)e.KeyCode <= (int)Keys.Delete) || (((int)e.KeyCode >= 65 && (int)e.KeyCode <= 90) || ((int)e.KeyCode >= (int)Keys.F1 && (int)e.KeyCode <= (int)Keys.F12))))
             {
-                if (e.KeyValue == 33)
+                if ((int)e.KeyCode == 33)
                 {
                     keyValue.Append(e.KeyCode);
                     hotkeyCode.Append("PgUp");
 
                 }
-                else if (e.KeyValue == 34)
+                else if ((int)e.KeyCode == 34)
                 {
                     keyValue.Append("PageDown");
                     hotkeyCode.Append("PgDn");
                 }
-                else if (e.KeyValue >= (int)Keys.Space && e.KeyValue <= (int)Keys.Down
-                    || e.KeyValue == (int)Keys.Insert || e.KeyValue >= (int)Keys.F1 && e.KeyValue <= (int)Keys.F12)
+                else if ((int)e.KeyCode >= (int)Keys.Space && (int)e.KeyCode <= (int)Keys.Down
+                    || (int)e.KeyCode == (int)Keys.Insert || (int)e.KeyCode >= (int)Keys.F1 && (int)e.KeyCode <= (int)Keys.F12)
                 {
 
                     keyValue.Append(e.KeyCode);
                     hotkeyCode.Append(e.KeyCode);
                 }
-                else if (e.KeyValue == (int)Keys.Delete)
+                else if ((int)e.KeyCode == (int)Keys.Delete)
                 {
                     keyValue.Append(" " + e.KeyCode);
                     hotkeyCode.Append(e.KeyCode);
@@ -1082,18 +1082,18 @@ namespace Macro
                     hotkeyCode.Append(e.KeyCode);
                 }
             }
-            else if (e.KeyValue >= (int)Keys.NumPad0 && e.KeyValue <= (int)Keys.NumPad9 || e.KeyValue == (int)Keys.Escape)
+            else if ((int)e.KeyCode >= (int)Keys.NumPad0 && (int)e.KeyCode <= (int)Keys.NumPad9 || (int)e.KeyCode == (int)Keys.Escape)
             {
                 keyValue.Append(e.KeyCode);
                 hotkeyCode.Append(e.KeyCode);
 
             }
-            else if (e.KeyValue >= (int)Keys.D0 && e.KeyValue <= (int)Keys.D9 || e.KeyValue == (int)Keys.Escape)
+            else if ((int)e.KeyCode >= (int)Keys.D0 && (int)e.KeyCode <= (int)Keys.D9 || (int)e.KeyCode == (int)Keys.Escape)
             {
                 keyValue.Append(e.KeyCode.ToString().Substring(1));
                 hotkeyCode.Append(e.KeyCode.ToString().Substring(1));
             }
-            else if (e.KeyValue == (int)Keys.Enter)
+            else if ((int)e.KeyCode == (int)Keys.Enter)
             {
                 keyValue.Append("Enter");
                 hotkeyCode.Append("Enter");
