@@ -275,12 +275,17 @@ namespace Macro
                     {
                         MessageBox.Show(ex.ToString(), "錯誤");
                     }
+                    // A save that failed or was cancelled keeps the script as it is.
+                    if (!isSaved)
+                    {
+                        return;
+                    }
                 }
                 else if (result == DialogResult.Cancel)
                 {
                     return;
                 }
-                // Yes and No both fall through to here and reset to an untitled script.
+                // A saved Yes and No both fall through to here and reset to an untitled script.
                 lastopen_name = "新增巨集.ahk";
                 lastopen_path = "";
                 LB_filename.Text = "檔案名稱：" + lastopen_name;
@@ -319,11 +324,15 @@ namespace Macro
                     {
                         try
                         {
-                            WriteToMacroTXT();
+                            saveFile();
                         }
                         catch (Exception ex)
                         {
                             MessageBox.Show(ex.ToString(), "錯誤");
+                        }
+                        if (!isSaved)
+                        {
+                            return;
                         }
                     }
                 }
@@ -359,8 +368,8 @@ namespace Macro
             saveFile();
         }
         /// <summary>
-        /// With a known folder, writes in place. With only a name, asks where to save first. The
-        /// dialog result is not checked before isSaved is set at the end.
+        /// With a known folder, writes in place. With only a name, asks where to save first.
+        /// isSaved is set only by the write, so cancelling the dialog leaves the script unsaved.
         /// </summary>
         private void saveFile()
         {
@@ -389,7 +398,6 @@ namespace Macro
                 }
                 LB_filename.Text = "檔案名稱：" + lastopen_name;
             }
-            isSaved = true;
         }
         private void 另存新檔AToolStripMenuItem_Click(object sender, EventArgs e)
         {
@@ -1172,6 +1180,8 @@ namespace Macro
                             WriteToTXT();
                         }
                     }
+                    // A save that failed or was cancelled keeps the window open.
+                    e.Cancel = !isSaved;
                 }
                 else if (result == DialogResult.Cancel)
                 {

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
@@ -20,15 +21,19 @@ namespace Macro.Tests
         static readonly string configPath = AppDomain.CurrentDomain.BaseDirectory + "config.dat";
         readonly string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()) + Path.DirectorySeparatorChar;
         Form1 form;
+        Timer answers;
 
         public Form1Tests()
         {
             Directory.CreateDirectory(folder);
+            // The open and save dialogs start in the program's macro folder.
+            Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + "macro");
             File.Delete(configPath);
         }
 
         public void Dispose()
         {
+            answers?.Dispose();
             form?.Dispose();
             Directory.Delete(folder, true);
             File.Delete(configPath);
@@ -65,6 +70,41 @@ namespace Macro.Tests
         static void Raise(Control control, string method, EventArgs e) =>
             typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null)
                 .Invoke(control, new object[] { e });
+
+        /// <summary>
+        /// Answers the modal dialogs that the next action opens, in turn, one step each: a timer
+        /// that runs inside their message loop finds each new dialog.
+        /// </summary>
+        void Answer(params Action<Form>[] steps)
+        {
+            int next = 0;
+            Form last = null;
+            answers = new Timer { Interval = 50 };
+            answers.Tick += (s, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form && f != last && f.Visible);
+                if (dialog != null)
+                {
+                    last = dialog;
+                    // A dialog past the expected ones is cancelled, so a broken job fails instead of hanging.
+                    (next < steps.Length ? steps[next++] : Press(DialogResult.Cancel))(dialog);
+                }
+            };
+            answers.Start();
+        }
+
+        static Action<Form> Press(DialogResult result) => dialog => dialog.DialogResult = result;
+
+        /// <summary>Types a path as the file name of an open or save dialog, then accepts it.</summary>
+        static Action<Form> ChooseFile(string path) => dialog =>
+        {
+            ComboBox name = Descendants(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+            name.Text = path;
+            ((Button)dialog.AcceptButton).PerformClick();
+        };
+
+        static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent) =>
+            parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
 
         /// <summary>Chooses a command, then presses the keys in its field 變數1.</summary>
         void PressKeys(string command, params Keys[] keys)
@@ -129,6 +169,47 @@ namespace Macro.Tests
             File.Delete(configPath);
             form.Close();
             Assert.Equal(new[] { "lastopen_name=a.ahk", "lastopen_path=" + folder }, File.ReadAllLines(configPath));
+        }
+
+        [Fact]
+        public void Cancelling_the_save_dialog_leaves_the_edits_unsaved()
+        {
+            Start();
+            Click("新增NToolStripMenuItem");
+            Editor.Text = "x\n";
+            Answer(Press(DialogResult.Cancel), Press(DialogResult.Yes), Press(DialogResult.Cancel));
+            Click("儲存SToolStripMenuItem");
+            // Closing still asks, and Yes with the save dialog cancelled again keeps the window.
+            form.Close();
+            Assert.True(form.Visible);
+            Assert.Equal("x\n", Editor.Text);
+        }
+
+        [Fact]
+        public void Open_saves_unsaved_untitled_edits_through_the_save_dialog_first()
+        {
+            File.WriteAllLines(folder + "b.ahk", new[] { "b" });
+            Start();
+            Click("新增NToolStripMenuItem");
+            Editor.Text = "x\n";
+            Answer(ChooseFile(folder + "b.ahk"), Press(DialogResult.Yes), ChooseFile(folder + "a.ahk"));
+            Click("開啟OToolStripMenuItem");
+            Assert.Equal(new[] { "x" }, File.ReadAllLines(folder + "a.ahk"));
+            Assert.Equal("b\n", Editor.Text);
+        }
+
+        [Fact]
+        public void New_keeps_the_edits_when_saving_them_fails()
+        {
+            StartWithScript("a");
+            Editor.Text = "x\n";
+            // The script has become a folder, so writing it fails.
+            File.Delete(folder + "a.ahk");
+            Directory.CreateDirectory(folder + "a.ahk");
+            Answer(Press(DialogResult.Yes), Press(DialogResult.OK));
+            Click("新增NToolStripMenuItem");
+            Assert.Equal("x\n", Editor.Text);
+            Assert.Equal("檔案名稱：a.ahk", Get<Label>("LB_filename").Text);
         }
 
         [Fact]
