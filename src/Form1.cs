@@ -466,10 +466,10 @@ namespace Macro
             }
             catch (Exception ex)
             {
-                // ErrorCode on Win32Exception is an HRESULT. 0x80004005 is handled here as the
-                // script file not existing on disk yet, so the user is offered a save.
-                int code = (ex as System.ComponentModel.Win32Exception)?.ErrorCode ?? 0;
-                if (code == unchecked((int)0x80004005))
+                // NativeErrorCode on Win32Exception is the Win32 error. 2 (ERROR_FILE_NOT_FOUND)
+                // means the script file does not exist on disk yet, so the user is offered a save.
+                int code = (ex as System.ComponentModel.Win32Exception)?.NativeErrorCode ?? 0;
+                if (code == 2)
                 {
                     string message = "找不到相關檔案。 \n請問您是否要立即儲存？";
                     string caption = "儲存？";
