@@ -654,7 +654,7 @@ namespace Macro
             }
             else if (CB_command.SelectedItem.ToString().IndexOf("按住 * 鍵不放") >= 0)
             {
-                if (hotkeyCode.ToString() != "")
+                if (TB_var1.Text.ToString() != "")
                 {
                     // hotkeyCode already ends in " down" or " up", added by HoldkeyDown according
                     // to the selected command.
@@ -665,7 +665,7 @@ namespace Macro
             }
             else if (CB_command.SelectedItem.ToString().IndexOf("放開 * 鍵") >= 0)
             {
-                if (hotkeyCode.ToString() != "")
+                if (TB_var1.Text.ToString() != "")
                 {
                     adstr = "Send {" + hotkeyCode + "}" + "   ;放開" + keyValue.Replace(" ", "") + "\nSleep 100\n";
 
