@@ -828,13 +828,13 @@ namespace Macro
         {
         }
         /// <summary>
-        /// 80 is Keys.P. The position is multiplied by the scale factor to give physical pixels.
+        /// On P, the position is multiplied by the scale factor to give physical pixels.
         /// For example, X 800 at 1.25 gives 1000. At fractional scales the result can have
         /// decimals.
         /// </summary>
         private void gHook_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyValue == 80)
+            if (e.KeyCode == Keys.P)
             {
                 float f = getScalingFactor();
                 TB_var1.Text = (Control.MousePosition.X * f).ToString();
@@ -844,12 +844,12 @@ namespace Macro
         }
 
         /// <summary>
-        /// Blocks every typed character except backspace (8), so the box text comes only from the
+        /// Blocks every typed character except backspace, so the box text comes only from the
         /// KeyDown handlers.
         /// </summary>
         private void None_press(object sender, KeyPressEventArgs e)
         {
-            if (e.KeyChar != (char)8)
+            if (e.KeyChar != '\b')
             {
                 e.Handled = true;
             }
@@ -864,19 +864,19 @@ namespace Macro
         }
         private void AllPass(object sender, KeyPressEventArgs e)
         {
-            if (e.KeyChar != (char)8)
+            if (e.KeyChar != '\b')
             {
                 e.Handled = false;
             }
         }
         /// <summary>
-        /// Allows only '0' to '9' (48 to 57) and backspace.
+        /// Allows only '0' to '9' and backspace.
         /// </summary>
         private void OnlyNum(object sender, KeyPressEventArgs e)
         {
-            if (e.KeyChar != (char)8)
+            if (e.KeyChar != '\b')
             {
-                if (e.KeyChar < 48 || e.KeyChar > 57)
+                if (e.KeyChar < '0' || e.KeyChar > '9')
                 {
                     e.Handled = true;
                 }
@@ -918,22 +918,22 @@ namespace Macro
                 }
             }
 
-            // Covers Space through Down, Insert and Delete, A to Z (65 to 90), and F1 to F12.
-            if (((int)e.KeyCode >= (int)Keys.Space && (int)e.KeyCode <= (int)Keys.Down) || (((int)e.KeyCode >= (int)Keys.Insert && (int)e.KeyCode <= (int)Keys.Delete) || (((int)e.KeyCode >= 65 && (int)e.KeyCode <= 90) || ((int)e.KeyCode >= (int)Keys.F1 && (int)e.KeyCode <= (int)Keys.F12))))
+            // Covers Space through Down, Insert and Delete, A to Z, and F1 to F12.
+            if ((e.KeyCode >= Keys.Space && e.KeyCode <= Keys.Down) || ((e.KeyCode >= Keys.Insert && e.KeyCode <= Keys.Delete) || ((e.KeyCode >= Keys.A && e.KeyCode <= Keys.Z) || (e.KeyCode >= Keys.F1 && e.KeyCode <= Keys.F12))))
             {
-                // 33 and 34 are PageUp and PageDown, written as PgUp and PgDn.
-                if ((int)e.KeyCode == 33)
+                // PageUp and PageDown are written as PgUp and PgDn.
+                if (e.KeyCode == Keys.PageUp)
                 {
                     keyValue.Append(e.KeyCode);
                     hotkeyCode.Append("PgUp");
 
                 }
-                else if ((int)e.KeyCode == 34)
+                else if (e.KeyCode == Keys.PageDown)
                 {
                     keyValue.Append("PageDown");
                     hotkeyCode.Append("PgDn");
                 }
-                else if ((int)e.KeyCode == (int)Keys.Delete)
+                else if (e.KeyCode == Keys.Delete)
                 {
                     keyValue.Append(" Delete");
                     hotkeyCode.Append(" Delete");
@@ -944,19 +944,19 @@ namespace Macro
                     hotkeyCode.Append(e.KeyCode);
                 }
             }
-            else if ((int)e.KeyCode >= (int)Keys.NumPad0 && (int)e.KeyCode <= (int)Keys.NumPad9 || (int)e.KeyCode == (int)Keys.Escape)
+            else if (e.KeyCode >= Keys.NumPad0 && e.KeyCode <= Keys.NumPad9 || e.KeyCode == Keys.Escape)
             {
                 keyValue.Append(e.KeyCode);
                 hotkeyCode.Append(e.KeyCode);
 
             }
-            else if ((int)e.KeyCode >= (int)Keys.D0 && (int)e.KeyCode <= (int)Keys.D9)
+            else if (e.KeyCode >= Keys.D0 && e.KeyCode <= Keys.D9)
             {
                 // Drops the leading "D" of names like "D5", leaving "5".
                 keyValue.Append(e.KeyCode.ToString().Substring(1));
                 hotkeyCode.Append(e.KeyCode.ToString().Substring(1));
             }
-            else if ((int)e.KeyCode == (int)Keys.Enter)
+            else if (e.KeyCode == Keys.Enter)
             {
                 keyValue.Append("Enter");
                 hotkeyCode.Append("Enter");
@@ -990,19 +990,19 @@ namespace Macro
                     hotkeyName.Append(" {Shift}");
                 }
             }
-            if (((int)e.KeyCode >= (int)Keys.Space && (int)e.KeyCode <= (int)Keys.Down) || (((int)e.KeyCode >= (int)Keys.Insert && (int)e.KeyCode <= (int)Keys.Delete) || (((int)e.KeyCode >= 65 && (int)e.KeyCode <= 90) || ((int)e.KeyCode >= (int)Keys.F1 && (int)e.KeyCode <= (int)Keys.F12))))
+            if ((e.KeyCode >= Keys.Space && e.KeyCode <= Keys.Down) || ((e.KeyCode >= Keys.Insert && e.KeyCode <= Keys.Delete) || ((e.KeyCode >= Keys.A && e.KeyCode <= Keys.Z) || (e.KeyCode >= Keys.F1 && e.KeyCode <= Keys.F12))))
             {
-                if ((int)e.KeyCode == 33)
+                if (e.KeyCode == Keys.PageUp)
                 {
                     hotkeyName.Append(" {PgUp}");
                 }
-                else if ((int)e.KeyCode == 34)
+                else if (e.KeyCode == Keys.PageDown)
                 {
                     hotkeyName.Append(" {PgDn}");
                 }
-                else if ((int)e.KeyCode >= (int)Keys.Space && (int)e.KeyCode <= (int)Keys.Down
-                    || (int)e.KeyCode >= (int)Keys.Insert && (int)e.KeyCode <= (int)Keys.Delete
-                    || (int)e.KeyCode >= (int)Keys.F1 && (int)e.KeyCode <= (int)Keys.F12)
+                else if (e.KeyCode >= Keys.Space && e.KeyCode <= Keys.Down
+                    || e.KeyCode >= Keys.Insert && e.KeyCode <= Keys.Delete
+                    || e.KeyCode >= Keys.F1 && e.KeyCode <= Keys.F12)
                 {
 
                     hotkeyName.Append(" {" + e.KeyCode + "}");
@@ -1012,15 +1012,15 @@ namespace Macro
                     hotkeyName.Append(" " + e.KeyCode);
                 }
             }
-            else if ((int)e.KeyCode >= (int)Keys.D0 && (int)e.KeyCode <= (int)Keys.D9)
+            else if (e.KeyCode >= Keys.D0 && e.KeyCode <= Keys.D9)
             {
                 hotkeyName.Append(" " + e.KeyCode.ToString().Substring(1));
             }
-            else if ((int)e.KeyCode >= (int)Keys.NumPad0 && (int)e.KeyCode <= (int)Keys.NumPad9 || (int)e.KeyCode == (int)Keys.Escape)
+            else if (e.KeyCode >= Keys.NumPad0 && e.KeyCode <= Keys.NumPad9 || e.KeyCode == Keys.Escape)
             {
                 hotkeyName.Append(" {" + e.KeyCode + "}");
             }
-            else if ((int)e.KeyCode == (int)Keys.Enter)
+            else if (e.KeyCode == Keys.Enter)
             {
                 hotkeyName.Append(" {Enter}");
             }
@@ -1059,27 +1059,27 @@ namespace Macro
                 }
             }
 
-            if (((int)e.KeyCode >= (int)Keys.Space && (int)e.KeyCode <= (int)Keys.Down) || (((int)e.KeyCode >= (int)Keys.Insert && (int)e.KeyCode <= (int)Keys.Delete) || (((int)e.KeyCode >= 65 && (int)e.KeyCode <= 90) || ((int)e.KeyCode >= (int)Keys.F1 && (int)e.KeyCode <= (int)Keys.F12))))
+            if ((e.KeyCode >= Keys.Space && e.KeyCode <= Keys.Down) || ((e.KeyCode >= Keys.Insert && e.KeyCode <= Keys.Delete) || ((e.KeyCode >= Keys.A && e.KeyCode <= Keys.Z) || (e.KeyCode >= Keys.F1 && e.KeyCode <= Keys.F12))))
             {
-                if ((int)e.KeyCode == 33)
+                if (e.KeyCode == Keys.PageUp)
                 {
                     keyValue.Append(e.KeyCode);
                     hotkeyCode.Append("PgUp");
 
                 }
-                else if ((int)e.KeyCode == 34)
+                else if (e.KeyCode == Keys.PageDown)
                 {
                     keyValue.Append("PageDown");
                     hotkeyCode.Append("PgDn");
                 }
-                else if ((int)e.KeyCode >= (int)Keys.Space && (int)e.KeyCode <= (int)Keys.Down
-                    || (int)e.KeyCode == (int)Keys.Insert || (int)e.KeyCode >= (int)Keys.F1 && (int)e.KeyCode <= (int)Keys.F12)
+                else if (e.KeyCode >= Keys.Space && e.KeyCode <= Keys.Down
+                    || e.KeyCode == Keys.Insert || e.KeyCode >= Keys.F1 && e.KeyCode <= Keys.F12)
                 {
 
                     keyValue.Append(e.KeyCode);
                     hotkeyCode.Append(e.KeyCode);
                 }
-                else if ((int)e.KeyCode == (int)Keys.Delete)
+                else if (e.KeyCode == Keys.Delete)
                 {
                     keyValue.Append(" " + e.KeyCode);
                     hotkeyCode.Append(e.KeyCode);
@@ -1090,18 +1090,18 @@ namespace Macro
                     hotkeyCode.Append(e.KeyCode);
                 }
             }
-            else if ((int)e.KeyCode >= (int)Keys.NumPad0 && (int)e.KeyCode <= (int)Keys.NumPad9 || (int)e.KeyCode == (int)Keys.Escape)
+            else if (e.KeyCode >= Keys.NumPad0 && e.KeyCode <= Keys.NumPad9 || e.KeyCode == Keys.Escape)
             {
                 keyValue.Append(e.KeyCode);
                 hotkeyCode.Append(e.KeyCode);
 
             }
-            else if ((int)e.KeyCode >= (int)Keys.D0 && (int)e.KeyCode <= (int)Keys.D9 || (int)e.KeyCode == (int)Keys.Escape)
+            else if (e.KeyCode >= Keys.D0 && e.KeyCode <= Keys.D9 || e.KeyCode == Keys.Escape)
             {
                 keyValue.Append(e.KeyCode.ToString().Substring(1));
                 hotkeyCode.Append(e.KeyCode.ToString().Substring(1));
             }
-            else if ((int)e.KeyCode == (int)Keys.Enter)
+            else if (e.KeyCode == Keys.Enter)
             {
                 keyValue.Append("Enter");
                 hotkeyCode.Append("Enter");
