@@ -104,9 +104,7 @@ namespace Macro
             g.ReleaseHdc(desktop);
             g.Dispose();
 
-            float ScreenScalingFactor = (float)PhysicalScreenHeight / (float)LogicalScreenHeight;
-
-            return ScreenScalingFactor; // 1.25 = 125%
+            return (float)PhysicalScreenHeight / LogicalScreenHeight; // 1.25 = 125%
         }
         /// <summary>
         /// Reads config.dat, which holds key=value lines, then reloads the script it names. If
@@ -200,7 +198,7 @@ namespace Macro
             string[] sr;
             if (rTB_command.Lines.Length != 0)
             {
-                if (rTB_command.Lines[rTB_command.Lines.Length - 1].ToString() == "")
+                if (rTB_command.Lines[rTB_command.Lines.Length - 1] == "")
                 {
                     sr = new string[rTB_command.Lines.Length - 1];
                 }
@@ -218,13 +216,13 @@ namespace Macro
             for (int i = 0; i < rTB_command.Lines.Length; i++)
             {
                 // Only the last line is skipped when empty. Empty lines in the middle are kept.
-                if (i == rTB_command.Lines.Length - 1 && rTB_command.Lines[i].ToString() == "")
+                if (i == rTB_command.Lines.Length - 1 && rTB_command.Lines[i] == "")
                 {
                     break;
                 }
                 else
                 {
-                    sr[i] = rTB_command.Lines[i].ToString();
+                    sr[i] = rTB_command.Lines[i];
                 }
             }
             File.WriteAllLines(imagefilepath, sr, Encoding.Default);
@@ -338,19 +336,16 @@ namespace Macro
                 }
                 rTB_command.Clear();
                 string filePath = Openfile.FileName;
-                foreach (string readLine in File.ReadAllLines(@filePath, Encoding.Default))
+                foreach (string readLine in File.ReadAllLines(filePath, Encoding.Default))
                 {
                     rTB_command.AppendText(readLine + "\n");
                 }
 
                 // Splits the chosen path at the last directory separator. For example, on Windows
                 // "C:\m\a.ahk" gives the path "C:\m\", with the name coming from SafeFileName.
-                string lastopen_path_1 = filePath.Substring(0, filePath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
-                string lastopen_name_1 = Openfile.SafeFileName;
-                LB_filename.Text = "檔案名稱：" + lastopen_name_1;
-
-                lastopen_name = lastopen_name_1;
-                lastopen_path = lastopen_path_1;
+                lastopen_path = filePath.Substring(0, filePath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+                lastopen_name = Openfile.SafeFileName;
+                LB_filename.Text = "檔案名稱：" + lastopen_name;
 
                 rTB_command.Enabled = true;
                 button1.Enabled = true;
@@ -373,7 +368,7 @@ namespace Macro
         /// </summary>
         private void saveFile()
         {
-            if (lastopen_path != "" && lastopen_path != "")
+            if (lastopen_path != "")
             {
                 WriteToMacroTXT();
             }
@@ -604,29 +599,29 @@ namespace Macro
             }
             else if (CB_command.SelectedItem.ToString().IndexOf("循環 * 次") >= 0)
             {
-                if (TB_var1.Text.ToString() != "")
+                if (TB_var1.Text != "")
                 {
-                    adstr = "Loop " + TB_var1.Text.ToString() + "   ;循環" + TB_var1.Text + "次\n{\n\n}\n";
+                    adstr = "Loop " + TB_var1.Text + "   ;循環" + TB_var1.Text + "次\n{\n\n}\n";
                 }
             }
             else if (CB_command.SelectedItem.ToString().IndexOf("等待 * 毫秒") >= 0)
             {
-                if (TB_var1.Text.ToString() != "")
+                if (TB_var1.Text != "")
                 {
-                    adstr = "Sleep " + TB_var1.Text.ToString() + "\n";
+                    adstr = "Sleep " + TB_var1.Text + "\n";
                 }
 
             }
             else if (CB_command.SelectedItem.ToString().IndexOf("輸入文字") >= 0)
             {
-                if (TB_var1.Text.ToString() != "")
+                if (TB_var1.Text != "")
                 {
-                    adstr = "SendInput {TEXT}" + TB_var1.Text.ToString() + "\n";
+                    adstr = "SendInput {TEXT}" + TB_var1.Text + "\n";
                 }
             }
             else if (CB_command.SelectedItem.ToString().IndexOf("設定快捷鍵") >= 0)
             {
-                if (TB_var1.Text.ToString() != "")
+                if (TB_var1.Text != "")
                 {
                     // hotkeyCode and keyValue were filled by HotkeyDown. Spaces are removed
                     // because the hotkey label cannot contain them.
@@ -635,7 +630,7 @@ namespace Macro
             }
             else if (CB_command.SelectedItem.ToString().IndexOf("送出按鍵 *") >= 0)
             {
-                if (TB_var1.Text.ToString() != "")
+                if (TB_var1.Text != "")
                 {
                     // hotkeyName holds keys separated by spaces, as built by SendkeyDown. Each one
                     // becomes its own Send followed by a 100 ms pause. Empty pieces from double
@@ -654,7 +649,7 @@ namespace Macro
             }
             else if (CB_command.SelectedItem.ToString().IndexOf("按住 * 鍵不放") >= 0)
             {
-                if (TB_var1.Text.ToString() != "")
+                if (TB_var1.Text != "")
                 {
                     // hotkeyCode already ends in " down" or " up", added by HoldkeyDown according
                     // to the selected command.
@@ -665,7 +660,7 @@ namespace Macro
             }
             else if (CB_command.SelectedItem.ToString().IndexOf("放開 * 鍵") >= 0)
             {
-                if (TB_var1.Text.ToString() != "")
+                if (TB_var1.Text != "")
                 {
                     adstr = "Send {" + hotkeyCode + "}" + "   ;放開" + keyValue.Replace(" ", "") + "\nSleep 100\n";
 
