@@ -113,25 +113,25 @@ namespace Macro
         /// </summary>
         private void ReadByTXT()
         {
-            string line = "";
+            string key = "";
             string value = "";
-            string imagefilepath = appPath + @"config.dat";
-            if (File.Exists(imagefilepath))
+            string configfilepath = appPath + @"config.dat";
+            if (File.Exists(configfilepath))
             {
-                foreach (string readLine in File.ReadAllLines(imagefilepath, Encoding.Default))
+                foreach (string readLine in File.ReadAllLines(configfilepath, Encoding.Default))
                 {
                     string[] s = readLine.Split('=');
                     // Lines with no '=' or with more than one '=' are skipped, so a value can
                     // never contain '='.
                     if (s.Length == 2)
                     {
-                        line = s[0];
+                        key = s[0];
                         value = s[1];
-                        if (line == "lastopen_name")
+                        if (key == "lastopen_name")
                         {
                             lastopen_name = value;
                         }
-                        if (line == "lastopen_path")
+                        if (key == "lastopen_path")
                         {
                             lastopen_path = value;
                         }
@@ -167,9 +167,9 @@ namespace Macro
             {
                 try
                 {
-                    string[] sr2 = new string[2] { "lastopen_name=", "lastopen_path=" };
-                    File.Create(imagefilepath).Close();
-                    File.WriteAllLines(imagefilepath, sr2, Encoding.Default);
+                    string[] lines = new string[2] { "lastopen_name=", "lastopen_path=" };
+                    File.Create(configfilepath).Close();
+                    File.WriteAllLines(configfilepath, lines, Encoding.Default);
                 }
                 catch (Exception e)
                 {
@@ -184,9 +184,9 @@ namespace Macro
         private void WriteToTXT()
         {
 
-            string[] sr = new string[2] { "lastopen_name=" + lastopen_name, "lastopen_path=" + lastopen_path };
-            string imagefilepath = appPath + @"config.dat";
-            File.WriteAllLines(imagefilepath, sr, Encoding.Default);
+            string[] lines = new string[2] { "lastopen_name=" + lastopen_name, "lastopen_path=" + lastopen_path };
+            string configfilepath = appPath + @"config.dat";
+            File.WriteAllLines(configfilepath, lines, Encoding.Default);
         }
         /// <summary>
         /// Writes the editor lines to the open script. A single trailing empty line is dropped. For
@@ -195,24 +195,24 @@ namespace Macro
         /// </summary>
         private void WriteToMacroTXT()
         {
-            string[] sr;
+            string[] lines;
             if (rTB_command.Lines.Length != 0)
             {
                 if (rTB_command.Lines[rTB_command.Lines.Length - 1] == "")
                 {
-                    sr = new string[rTB_command.Lines.Length - 1];
+                    lines = new string[rTB_command.Lines.Length - 1];
                 }
                 else
                 {
-                    sr = new string[rTB_command.Lines.Length];
+                    lines = new string[rTB_command.Lines.Length];
                 }
             }
             else
             {
-                sr = new string[rTB_command.Lines.Length];
+                lines = new string[rTB_command.Lines.Length];
             }
 
-            string imagefilepath = lastopen_path + lastopen_name;
+            string macrofilepath = lastopen_path + lastopen_name;
             for (int i = 0; i < rTB_command.Lines.Length; i++)
             {
                 // Only the last line is skipped when empty. Empty lines in the middle are kept.
@@ -222,10 +222,10 @@ namespace Macro
                 }
                 else
                 {
-                    sr[i] = rTB_command.Lines[i];
+                    lines[i] = rTB_command.Lines[i];
                 }
             }
-            File.WriteAllLines(imagefilepath, sr, Encoding.Default);
+            File.WriteAllLines(macrofilepath, lines, Encoding.Default);
             isSaved = true;
         }
         /// <summary>
@@ -374,15 +374,15 @@ namespace Macro
             }
             else if (lastopen_path == "" && lastopen_name != "")
             {
-                SaveFileDialog openFileDlg = new SaveFileDialog();
-                openFileDlg.Filter = "巨集檔案(.ahk)|*.ahk";
-                openFileDlg.DefaultExt = "txt";
-                openFileDlg.AddExtension = true;
-                openFileDlg.InitialDirectory = appPath + @"macro";
-                openFileDlg.FileName = lastopen_name;
-                if (openFileDlg.ShowDialog() == DialogResult.OK && openFileDlg.FileName != "")
+                SaveFileDialog saveFileDlg = new SaveFileDialog();
+                saveFileDlg.Filter = "巨集檔案(.ahk)|*.ahk";
+                saveFileDlg.DefaultExt = "txt";
+                saveFileDlg.AddExtension = true;
+                saveFileDlg.InitialDirectory = appPath + @"macro";
+                saveFileDlg.FileName = lastopen_name;
+                if (saveFileDlg.ShowDialog() == DialogResult.OK && saveFileDlg.FileName != "")
                 {
-                    string filePath = openFileDlg.FileName;
+                    string filePath = saveFileDlg.FileName;
                     // Name is the text after the last directory separator, and the path is the text
                     // up to and including it.
                     this.lastopen_name = filePath.Substring(filePath.LastIndexOf(Path.DirectorySeparatorChar) + 1, filePath.Length - filePath.LastIndexOf(Path.DirectorySeparatorChar) - 1);
@@ -398,15 +398,15 @@ namespace Macro
         {
             if (lastopen_name != "")
             {
-                SaveFileDialog openFileDlg = new SaveFileDialog();
-                openFileDlg.Filter = "巨集檔案(.ahk)|*.ahk";
-                openFileDlg.DefaultExt = "txt";
-                openFileDlg.AddExtension = true;
-                openFileDlg.InitialDirectory = appPath + @"macro";
-                openFileDlg.FileName = lastopen_name;
-                if (openFileDlg.ShowDialog() == DialogResult.OK && openFileDlg.FileName != "")
+                SaveFileDialog saveFileDlg = new SaveFileDialog();
+                saveFileDlg.Filter = "巨集檔案(.ahk)|*.ahk";
+                saveFileDlg.DefaultExt = "txt";
+                saveFileDlg.AddExtension = true;
+                saveFileDlg.InitialDirectory = appPath + @"macro";
+                saveFileDlg.FileName = lastopen_name;
+                if (saveFileDlg.ShowDialog() == DialogResult.OK && saveFileDlg.FileName != "")
                 {
-                    string filePath = openFileDlg.FileName;
+                    string filePath = saveFileDlg.FileName;
                     this.lastopen_name = filePath.Substring(filePath.LastIndexOf(Path.DirectorySeparatorChar) + 1, filePath.Length - filePath.LastIndexOf(Path.DirectorySeparatorChar) - 1);
                     this.lastopen_path = filePath.Substring(0, filePath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                     File.Create(lastopen_path + lastopen_name).Close();
@@ -1159,15 +1159,15 @@ namespace Macro
                     }
                     else
                     {
-                        SaveFileDialog openFileDlg = new SaveFileDialog();
-                        openFileDlg.Filter = "巨集檔案(.ahk)|*.ahk";
-                        openFileDlg.DefaultExt = "txt";
-                        openFileDlg.AddExtension = true;
-                        openFileDlg.InitialDirectory = appPath + @"macro";
-                        openFileDlg.FileName = lastopen_name;
-                        if (openFileDlg.ShowDialog() == DialogResult.OK && openFileDlg.FileName != "")
+                        SaveFileDialog saveFileDlg = new SaveFileDialog();
+                        saveFileDlg.Filter = "巨集檔案(.ahk)|*.ahk";
+                        saveFileDlg.DefaultExt = "txt";
+                        saveFileDlg.AddExtension = true;
+                        saveFileDlg.InitialDirectory = appPath + @"macro";
+                        saveFileDlg.FileName = lastopen_name;
+                        if (saveFileDlg.ShowDialog() == DialogResult.OK && saveFileDlg.FileName != "")
                         {
-                            string filePath = openFileDlg.FileName;
+                            string filePath = saveFileDlg.FileName;
                             this.lastopen_name = filePath.Substring(filePath.LastIndexOf(Path.DirectorySeparatorChar) + 1, filePath.Length - filePath.LastIndexOf(Path.DirectorySeparatorChar) - 1);
                             this.lastopen_path = filePath.Substring(0, filePath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                             File.Create(lastopen_path + lastopen_name).Close();
