@@ -36,7 +36,7 @@ namespace Macro
             this.LB_var2 = new System.Windows.Forms.Label();
             this.TB_var2 = new System.Windows.Forms.TextBox();
             this.Btn_start = new System.Windows.Forms.Button();
-            this.button1 = new System.Windows.Forms.Button();
+            this.Btn_compile = new System.Windows.Forms.Button();
             this.btn_open = new System.Windows.Forms.Button();
             this.menuStrip1.SuspendLayout();
             this.SuspendLayout();
@@ -262,18 +262,18 @@ namespace Macro
             this.Btn_start.UseVisualStyleBackColor = false;
             this.Btn_start.Click += new System.EventHandler(this.Btn_start_Click);
             // 
-            // button1
+            // Btn_compile
             // 
-            this.button1.BackColor = System.Drawing.SystemColors.Control;
-            this.button1.Enabled = false;
-            this.button1.Font = new System.Drawing.Font("微軟正黑體", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(136)));
-            this.button1.Location = new System.Drawing.Point(81, 72);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(46, 27);
-            this.button1.TabIndex = 11;
-            this.button1.Text = "編譯";
-            this.button1.UseVisualStyleBackColor = false;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.Btn_compile.BackColor = System.Drawing.SystemColors.Control;
+            this.Btn_compile.Enabled = false;
+            this.Btn_compile.Font = new System.Drawing.Font("微軟正黑體", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(136)));
+            this.Btn_compile.Location = new System.Drawing.Point(81, 72);
+            this.Btn_compile.Name = "Btn_compile";
+            this.Btn_compile.Size = new System.Drawing.Size(46, 27);
+            this.Btn_compile.TabIndex = 11;
+            this.Btn_compile.Text = "編譯";
+            this.Btn_compile.UseVisualStyleBackColor = false;
+            this.Btn_compile.Click += new System.EventHandler(this.Btn_compile_Click);
             // 
             // btn_open
             // 
@@ -295,7 +295,7 @@ namespace Macro
             this.BackColor = System.Drawing.Color.FromArgb(228, 245, 207);
             this.ClientSize = new System.Drawing.Size(624, 393);
             this.Controls.Add(this.btn_open);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.Btn_compile);
             this.Controls.Add(this.Btn_start);
             this.Controls.Add(this.TB_var2);
             this.Controls.Add(this.TB_var1);
@@ -347,7 +347,7 @@ namespace Macro
         private System.Windows.Forms.Label LB_var2;
         private System.Windows.Forms.TextBox TB_var2;
         private System.Windows.Forms.Button Btn_start;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button Btn_compile;
         private System.Windows.Forms.Button btn_open;
     }
 }

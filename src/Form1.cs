@@ -71,7 +71,7 @@ namespace Macro
             if (lastopen_name != "")
             {
                 rTB_command.Enabled = true;
-                button1.Enabled = true;
+                Btn_compile.Enabled = true;
                 btn_open.Enabled = true;
                 Btn_start.Enabled = true;
                 Btn_insert.Enabled = true;
@@ -240,7 +240,7 @@ namespace Macro
                 lastopen_path = "";
                 LB_filename.Text = "檔案名稱：" + lastopen_name;
                 rTB_command.Enabled = true;
-                button1.Enabled = true;
+                Btn_compile.Enabled = true;
                 btn_open.Enabled = true;
                 Btn_start.Enabled = true;
                 Btn_insert.Enabled = true;
@@ -348,7 +348,7 @@ namespace Macro
                 LB_filename.Text = "檔案名稱：" + lastopen_name;
 
                 rTB_command.Enabled = true;
-                button1.Enabled = true;
+                Btn_compile.Enabled = true;
                 btn_open.Enabled = true;
                 Btn_start.Enabled = true;
                 Btn_insert.Enabled = true;
@@ -486,7 +486,7 @@ namespace Macro
         /// Compiling needs the script on disk. An untitled script is saved first, and compile runs
         /// only if a folder was actually chosen.
         /// </summary>
-        private void button1_Click(object sender, EventArgs e)
+        private void Btn_compile_Click(object sender, EventArgs e)
         {
             if (lastopen_path != "")
             {

@@ -131,7 +131,7 @@ namespace Macro.Tests
             Assert.Equal("檔案名稱：a.ahk", Get<Label>("LB_filename").Text);
             Assert.Equal("a\nb\n", Editor.Text);
             Assert.True(Editor.Enabled);
-            Assert.True(Get<Button>("button1").Enabled);
+            Assert.True(Get<Button>("Btn_compile").Enabled);
         }
 
         [Fact]
